@@ -20,6 +20,7 @@ public class GameHud : CustomUnitySingleton<GameHud> {
 	public GameObject levelSelect;
 
 	public GameObject tutorialPanel;
+	public GameObject winPanel;
 
 	/// <summary>
 	/// Every child is hidden first, so only the panels opened below end up visible.
@@ -38,6 +39,7 @@ public class GameHud : CustomUnitySingleton<GameHud> {
 		// Play starts before the tutorial opens. With the tutorial as the active panel, Update
 		// pauses on its first frame.
 		startGame();
+		RacingGameKit.Race_Manager.Instance.OnPlayerFinished += playerFinished;
 
 		// The tutorial shows only on the first normal level, and never in free drive.
 		if(!DataManager.Instance.isFreeDrive){
@@ -49,12 +51,24 @@ public class GameHud : CustomUnitySingleton<GameHud> {
 
 	void OnDisable() {
 		CustomUnitySingleton<LevelContainer>.Instance.DeActivateTrack();
+		if (RacingGameKit.Race_Manager.Instance != null)
+			RacingGameKit.Race_Manager.Instance.OnPlayerFinished -= playerFinished;
 
 		if(gameContainer != null) {
 			gameContainer.SetActive(false);
 		}
 
 		StopAllCoroutines();
+	}
+
+	/// <summary>
+	/// The racing engine's finish: the level is recorded with stars for the place (first 3, second 2,
+	/// third 1, else 0) and the win panel opens.
+	/// </summary>
+	void playerFinished(int place) {
+		DataManager.Instance.levelComplete(place >= 1 && place <= 3 ? 4 - place : 0);
+		currentState = GameState.End;
+		CustomUnitySingleton<UserInterface>.Instance.goToPanel(winPanel);
 	}
 
 	public void startGame() {

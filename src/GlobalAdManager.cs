@@ -15,6 +15,13 @@ public class GlobalAdManager : CustomUnitySingletonPersistent<GlobalAdManager> {
         continuePlay
     }
 
+	// In the order of adIndexMax.
+	public enum InterstitialAdsPlacement
+	{
+		levels,
+		restart
+	}
+
     void Start()
     {
 		adIndexMax = new int[] {	CustomUnitySingletonPersistent<LocalDataManager>.Instance.localData.showInterstitialAfterContinue,
@@ -23,6 +30,10 @@ public class GlobalAdManager : CustomUnitySingletonPersistent<GlobalAdManager> {
 		adIndexNumber = new int [ adIndexMax.Length ];
 		Array.Clear ( adIndexNumber, 0, adIndexNumber.Length );
     }
+
+	public void showInterstitialAds( InterstitialAdsPlacement placement ){
+		showInterstitialAds ( (int)placement );
+	}
 
 	public void showInterstitialAds( int index ){
 

@@ -37,12 +37,13 @@ public class LevelButton : MonoBehaviour {
 			stars.elementsList[i].GetComponent<CustomToggleElements>().value = (i < starsNumber);           
 		}
 
-		// index must be valid for LevelArray. Track numbers are shown one-based.
-		trackIndexLabel.text = (CustomUnitySingleton<LevelContainer>.Instance.LevelArray[index].trackIndex + 1).ToString();
-		directionalLabel.text  = CustomUnitySingleton<LevelContainer>.Instance.LevelArray[index].direction.ToString();
-		modeLabel.text = CustomUnitySingleton<LevelContainer>.Instance.LevelArray[index].raceType.ToString();
-		lapsLabel.text = CustomUnitySingleton<LevelContainer>.Instance.LevelArray[index].numberOfLaps.ToString();
-		opponentsLabel.text = CustomUnitySingleton<LevelContainer>.Instance.LevelArray[index].numberOfOpponents.ToString();
+		// index is pack-local; LevelArray is read at the current pack's level. Track numbers are shown
+		// one-based.
+		trackIndexLabel.text = (CustomUnitySingleton<LevelContainer>.Instance.LevelArray[DataManager.Instance.getLevelNormal(index)].trackIndex + 1).ToString();
+		directionalLabel.text  = CustomUnitySingleton<LevelContainer>.Instance.LevelArray[DataManager.Instance.getLevelNormal(index)].direction.ToString();
+		modeLabel.text = CustomUnitySingleton<LevelContainer>.Instance.LevelArray[DataManager.Instance.getLevelNormal(index)].raceType.ToString();
+		lapsLabel.text = CustomUnitySingleton<LevelContainer>.Instance.LevelArray[DataManager.Instance.getLevelNormal(index)].numberOfLaps.ToString();
+		opponentsLabel.text = CustomUnitySingleton<LevelContainer>.Instance.LevelArray[DataManager.Instance.getLevelNormal(index)].numberOfOpponents.ToString();
 	}
 
 	void Update() {

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class TransitionManager : CustomUnitySingletonPersistent<TransitionManager>
+{
+	public void navigateToScene(string sceneName)
+	{
+		print("Loading scene " + sceneName);
+		Application.LoadLevel(sceneName);
+	}
+}

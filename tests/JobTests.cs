@@ -1,0 +1,243 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// One test a job, played through typed commands as a player would.
+public class JobTests
+{
+	const string LevelSelectPath = "UserInterface/Titlescreen/LevelSelect";
+
+	static void StartLevel(Session s, int pack, int level) => s.Run("click UserInterface/Titlescreen/Play", "wait 1",
+		"click " + LevelSelectPath + "/Packs/Pack" + pack, "wait 1", "click " + LevelSelectPath + "/Levels/Level" + level, "click UserInterface/Garage/Menu/Play");
+
+	[Fact]
+	public void StartShowsTheTitleScreenWithEveryManagerSeeingTheSettings()
+	{
+		using (Session s = new Session())
+		{
+			Assert.NotNull(Session.Find("UserInterface/Titlescreen/Play"));
+			Assert.Equal(4, LocalDataManager.Instance.localData.storeSettings.diamondPacks.Length);
+			Assert.Equal(Scenes.cars, LocalDataManager.Instance.localData.localItemsSettings.carSkinsPrices.Length);
+			Assert.Equal(2, LocalDataManager.Instance.localData.showInterstitialAfterRestart);
+			Assert.Contains("Chartboost: didCacheInterstitial", s.Output());
+
+			s.Start("AnimationPreloader");
+			Assert.Contains("Loading scene GameScene", s.Output());
+			Assert.NotNull(Session.Find("UserInterface/Titlescreen/Play"));
+		}
+	}
+
+	[Fact]
+	public void LevelSelectShowsFourPacksWithTheClosedOnesLockedAndEachPacksOwnLevels()
+	{
+		using (Session s = new Session())
+		{
+			s.Run("click UserInterface/Titlescreen/Play", "wait 1");
+			bool[] locked = Enumerable.Range(0, 4).Select(i => Session.Find(LevelSelectPath + "/Packs/Pack" + i + "/Locked") != null).ToArray();
+			Assert.Equal(new[] { false, false, true, true }, locked);
+
+			s.Run("click " + LevelSelectPath + "/Packs/Pack2", "wait 1");
+			Assert.Null(Session.Find(LevelSelectPath + "/Levels"));
+
+			s.Run("click " + LevelSelectPath + "/Packs/Pack1", "wait 1");
+			Assert.Equal("Reverse", Session.Find(LevelSelectPath + "/Levels/Level0/Direction").GetComponent<UnityEngine.UI.Text>().text);
+			Assert.Equal("3", Session.Find(LevelSelectPath + "/Levels/Level2/Laps").GetComponent<UnityEngine.UI.Text>().text);
+			Assert.NotNull(Session.Find(LevelSelectPath + "/Levels/Level1/Locked"));
+
+			// A locked level opens after a video ad.
+			s.Run("click " + LevelSelectPath + "/Levels/Level1");
+			Assert.True(Session.Saved.unlockLevels[5]);
+			Assert.NotNull(Session.Find(LevelSelectPath + "/Levels/Level1/Free"));
+		}
+	}
+
+	[Fact]
+	public void FinishingARaceRecordsTheBestStarsAndOpensTheNextLevel()
+	{
+		using (Session s = new Session())
+		{
+			StartLevel(s, 0, 0);
+			s.Run("wait 0.1");
+			Assert.NotNull(Session.Find("UserInterface/Game/Tutorial"));
+			Assert.Equal(0, Time.timeScale);
+			s.Run("click UserInterface/Game/Tutorial/Close");
+			Assert.Equal(1, Time.timeScale);
+			Assert.NotNull(Session.Find("GameContainer/Track0/Forward"));
+
+			s.Run("finish 1");
+			Assert.NotNull(Session.Find("UserInterface/Game/Win"));
+			Assert.Equal(GameHud.GameState.End, GameHud.Instance.currentState);
+			Assert.Equal(3, Session.Saved.starsLevels[0]);
+
+			s.Run("click UserInterface/Game/Win/Continue");
+			Assert.NotNull(Session.Find("UserInterface/Garage/Menu/Play"));
+			Assert.Equal(1, DataManager.Instance.currentLevelNormal);
+			s.Run("click UserInterface/Garage/Menu/Back", "wait 1", "click " + LevelSelectPath + "/Packs/Pack0", "wait 1");
+			Assert.Equal(3, Enumerable.Range(0, 3).Count(i => Session.Find(LevelSelectPath + "/Levels/Level0/Stars/Star" + i + "/On") != null));
+			Assert.NotNull(Session.Find(LevelSelectPath + "/Levels/Level1/Free"));
+
+			s.Run("click " + LevelSelectPath + "/Levels/Level0", "click UserInterface/Garage/Menu/Play", "finish 3");
+			Assert.Equal(3, Session.Saved.starsLevels[0]);
+			s.Run("click UserInterface/Game/Win/Levels", "finish 1");
+			Assert.Contains("no race is running", s.Output());
+		}
+	}
+
+	[Fact]
+	public void OnScreenControlsAndTiltSteerTheCar()
+	{
+		using (Session s = new Session())
+		{
+			StartLevel(s, 0, 0);
+			s.Run("click UserInterface/Game/Tutorial/Close", "press UserInterface/Game/Hud/Controls/Left", "wait 0.1");
+			Assert.Equal(-1, MobileUIController.Instance.uiSteering);
+			Assert.Contains("Race: steering -1, throttle True", s.Output());
+			s.Run("press UserInterface/Game/Hud/Controls/BrakeMiddle");
+			Assert.True(MobileUIController.Instance.uiBrakes);
+			Assert.False(MobileUIController.Instance.uiThrottle);
+			s.Run("release UserInterface/Game/Hud/Controls/Left", "release UserInterface/Game/Hud/Controls/BrakeMiddle");
+			Assert.Equal(0, MobileUIController.Instance.uiSteering);
+			Assert.True(MobileUIController.Instance.uiThrottle);
+
+			// Tilt steering with pedals: only the middle brake shows.
+			Session.Saved.controlType = false;
+			s.Run("click UserInterface/Game/Hud/Pause", "click UserInterface/Game/Pause/Restart", "click UserInterface/Game/Tutorial/Close", "tilt -0.4");
+			Assert.Equal(-0.8f, MobileUIController.Instance.uiSteering, 3);
+			Assert.Null(Session.Find("UserInterface/Game/Hud/Controls/Left"));
+			Assert.NotNull(Session.Find("UserInterface/Game/Hud/Controls/BrakeMiddle"));
+		}
+	}
+
+	[Fact]
+	public void ABoughtCarStaysBoughtAfterARestart()
+	{
+		using (Session s = new Session())
+		{
+			s.Run("click UserInterface/Titlescreen/Store", "click UserInterface/Store/Buttons/DiamondButton0", "click UserInterface/Store/Buttons/DiamondButton0");
+			Assert.Equal(50, Session.Saved.diamonds);
+			s.Run("click UserInterface/Store/Close", "click UserInterface/Titlescreen/Garage", "click UserInterface/Garage/Menu/Right");
+			Assert.Null(Session.Find("UserInterface/Garage/Menu/Play"));
+			Assert.Equal("Buy for 50", Session.Find("UserInterface/Garage/Menu/Buy/Label").GetComponent<UnityEngine.UI.Text>().text);
+			s.Run("click UserInterface/Garage/Menu/Buy");
+			Assert.Equal(0, Session.Saved.diamonds);
+			Assert.NotNull(Session.Find("UserInterface/Garage/Menu/Play"));
+
+			// Too few diamonds for the next car opens the store.
+			s.Run("click UserInterface/Garage/Menu/Right", "click UserInterface/Garage/Menu/Buy");
+			Assert.NotNull(Session.Find("UserInterface/Store"));
+			s.Run("quit");
+			Assert.True(File.Exists(Path.Combine(s.dataPath, "progress.json")));
+
+			s.Start();
+			s.Run("click UserInterface/Titlescreen/Garage", "click UserInterface/Garage/Menu/Right");
+			Assert.NotNull(Session.Find("UserInterface/Garage/Menu/Play"));
+		}
+	}
+
+	[Fact]
+	public void TheBackKeyClosesAnAdElseAsksBeforeClosingTheApp()
+	{
+		using (Session s = new Session())
+		{
+			s.Run("key Escape", "answer NO");
+			Assert.Contains("Close App", s.Output());
+			Assert.DoesNotContain("Application.Quit", s.Output());
+
+			ChartboostCustomManager.Instance.showInterstitial();
+			s.Run("key Escape");
+			Assert.DoesNotContain("Close App", s.Output());
+
+			s.Run("key Escape", "answer YES");
+			Assert.Contains("Application.Quit", s.Output());
+			Assert.True(File.Exists(Path.Combine(s.dataPath, "progress.json")));
+		}
+	}
+
+	[Fact]
+	public void AStorePurchaseIsUnpaidUnlessTheStoreAcceptsIt()
+	{
+		using (Session s = new Session())
+		{
+			s.Run("click UserInterface/Titlescreen/Store");
+			Assert.Equal("0.99 $", Session.Find("UserInterface/Store/Buttons/DiamondButton1/Price").GetComponent<UnityEngine.UI.Text>().text);
+			s.Run("click UserInterface/Store/Buttons/DiamondButton1", "answer OK");
+			Assert.Contains("The purchase did not go through", s.Output());
+			Assert.Equal(0, Session.Saved.diamonds);
+			Assert.True(Session.Saved.isShowingAds);
+
+			UM_InAppPurchaseManager.AcceptNextPurchaseForTest("4.99", "USD");
+			s.Run("click UserInterface/Store/Buttons/DiamondButton2");
+			Assert.Contains("Your diamonds have been added", s.Output());
+			Assert.Equal(550, Session.Saved.diamonds);
+			Assert.False(Session.Saved.isShowingAds);
+			Assert.True(Session.Saved.analyticsUserType);
+			Assert.Null(Session.Find("UserInterface/Store/RemoveAds"));
+		}
+	}
+
+	[Fact]
+	public void AnInterstitialShowsAfterTheSetNumberOfContinuesAndPausesTheRace()
+	{
+		using (Session s = new Session())
+		{
+			string[] restart = { "click UserInterface/Game/Tutorial/Close", "click UserInterface/Game/Hud/Pause", "click UserInterface/Game/Pause/Restart" };
+			StartLevel(s, 0, 0);
+			s.Run(restart);
+			Assert.DoesNotContain("showing interstitial", s.Output());
+			s.Run(restart);
+			Assert.Contains("showing interstitial", s.Output());
+			s.Run("click UserInterface/Game/Tutorial/Close");
+			ChartboostCustomManager.Instance.showInterstitial();
+			PlayerLoop.Frame();
+			Assert.Equal(0, Time.timeScale);
+			PlayerLoop.Frame();
+			Assert.Equal(1, Time.timeScale);
+
+			s.Output();
+			Session.Saved.isShowingAds = false;
+			s.Run(restart);
+			s.Run(restart);
+			Assert.DoesNotContain("showing interstitial", s.Output());
+		}
+	}
+
+	[Fact]
+	public void TheRatePromptComesAfterTheSetTransitionsUntilThePlayerRates()
+	{
+		using (Session s = new Session())
+		{
+			for (int i = 0; i < 3; i++)
+				s.Run("click UserInterface/Titlescreen/Garage", "click UserInterface/Garage/Menu/Back");
+			Assert.Contains("Like this game?", s.Output());
+			s.Run("answer RATED");
+			Assert.True(Session.Saved.hasRatedApp);
+			for (int i = 0; i < 4; i++)
+				s.Run("click UserInterface/Titlescreen/Garage", "click UserInterface/Garage/Menu/Back");
+			Assert.DoesNotContain("Like this game?", s.Output());
+		}
+	}
+
+	[Fact]
+	public void TitleScreenButtonsReachSoundSocialAndMoreGames()
+	{
+		using (Session s = new Session())
+		{
+			s.Run("click UserInterface/Titlescreen/Music");
+			Assert.Equal(0, Session.Saved.musicVolume);
+			Assert.Contains("Audio: Music volume 0", s.Output());
+			s.Run("click UserInterface/Titlescreen/Sound");
+			Assert.Equal(0, Session.Saved.soundVolume);
+
+			s.Run("click UserInterface/Titlescreen/Like", "answer YES");
+			Assert.Contains("Application.OpenURL: fb://page/", s.Output());
+			Assert.True(Session.Saved.hasLoginOnFacebook);
+
+			s.Run("click UserInterface/Titlescreen/Share", "click UserInterface/Titlescreen/MoreGames", "notify Race again today!");
+			string output = s.Output();
+			Assert.Contains("Twitter share: Play this awesome game: Racing Game", output);
+			Assert.Contains("Application.OpenURL: https://play.google.com/store/apps/developer", output);
+			Assert.Contains("Analytics event: NotificationMessage / ClickNotification / Race again today!", output);
+		}
+	}
+}
