@@ -63,7 +63,7 @@ public class JobTests
 			Assert.Equal(0, Time.timeScale);
 			s.Run("click UserInterface/Game/Tutorial/Close");
 			Assert.Equal(1, Time.timeScale);
-			Assert.NotNull(Session.Find("GameContainer/Track0/Forward"));
+			Assert.Same(Session.Find("GameContainer/Track0/Forward/Waypoints"), RacingGameKit.Race_Manager.Instance.Waypoints);
 
 			s.Run("finish 1");
 			Assert.NotNull(Session.Find("UserInterface/Game/Win"));
