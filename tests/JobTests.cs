@@ -68,6 +68,7 @@ public class JobTests
 			s.Run("finish 1");
 			Assert.NotNull(Session.Find("UserInterface/Game/Win"));
 			Assert.Equal(GameHud.GameState.End, GameHud.Instance.currentState);
+			Assert.Equal(0.15f, Time.timeScale, 3);
 			Assert.Equal(3, Session.Saved.starsLevels[0]);
 
 			s.Run("click UserInterface/Game/Win/Continue");

@@ -183,6 +183,26 @@ public class RuleTests
 	}
 
 	[Fact]
+	public void ARewardedVideoFallsBackToChartboostWhileUnityAdsIsNotReadyAndMutesTheGameAsItShows()
+	{
+		using (Session s = new Session())
+		{
+			bool rewarded = false;
+			GlobalAdManager.Instance.showVideoAds(() => rewarded = true, GlobalAdManager.VideoAdsPlacement.getCoin);
+			Assert.Contains("### Show ChartboostCustomManager", s.Output());
+			PlayerLoop.Frame();
+			Assert.True(SoundManager.Instance.isPaused);
+			Assert.True(rewarded);
+			PlayerLoop.Frame();
+			Assert.False(SoundManager.Instance.isPaused);
+
+			PlayerLoop.Frame();
+			GlobalAdManager.Instance.showVideoAds(() => { }, GlobalAdManager.VideoAdsPlacement.getCoin);
+			Assert.Contains("### Show UnityAdsManager", s.Output());
+		}
+	}
+
+	[Fact]
 	public void LevelsAdvanceAcrossPacksAndOnlyOpenUnlockedLevelsCountStars()
 	{
 		using (Session s = new Session())
