@@ -108,7 +108,7 @@ public static class GoogleSpreadsheetUtils
 	}
 
 	/// <summary>
-	/// Calls back once every request of this owner has answered, with the first error if any.
+	/// Calls back once every request of this owner has answered, with the last error if any.
 	/// </summary>
 	public static void onEndLoadData(LocalDataManager owner, Action<GetDataResult> onEnd)
 	{
@@ -149,10 +149,11 @@ public static class GoogleSpreadsheetUtils
 	{
 		foreach (ContainerData row in rows(json))
 		{
-			if (target.GetType().GetField(row.key) == null)
+			System.Reflection.FieldInfo field = target.GetType().GetField(row.key);
+			if (field == null)
 				Debug.Log("Data error: no field " + row.key + " in " + target.GetType().Name);
 			else
-				target.GetType().GetField(row.key).SetValue(target, new LocalDataObject.AdCode { value1 = row.value1, value2 = row.value2 });
+				field.SetValue(target, new LocalDataObject.AdCode { value1 = row.value1, value2 = row.value2 });
 		}
 	}
 
