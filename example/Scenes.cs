@@ -276,7 +276,7 @@ public static class Scenes
 			numberOfOpponents = opponents
 		}).ToArray();
 
-		GameObject car = Make("PlayerCar", container, true, false);
+		GameObject car = Make("PlayerCar", null, true, false);
 		car.AddComponent<Rigidbody>();
 		car.AddComponent<CarSelfRighting>();
 		Make<CarShadow>("Shadow", car, true, false);
@@ -292,7 +292,7 @@ public static class Scenes
 		body.AddComponent<Renderer>();
 		paint.objects = new[] { new CarSkinMaterial.GameObjectMaterial { gameObject = body, materials = new[] { new Material { name = "Red" }, new Material { name = "Blue" }, new Material { name = "Chrome" } } } };
 		paint.spotLight = Make("SpotLight", car, false, false);
-		race.PlayerCarObject = car;
+		race.PlayerCarPrefab = Prefab(car);
 
 		race.racerContainer = Make("Racers", container, true, false);
 		for (int i = 0; i < opponents; i++)
@@ -319,6 +319,8 @@ public static class Scenes
 		direction.WaypointContainer = Make("Waypoints", direction.gameObject, true, false);
 		direction.SpawnPointContainer = Make("SpawnPoints", direction.gameObject, true, false);
 		direction.StartPointContainer = Make("Start", direction.gameObject, true, false);
+		direction.StartPointContainer.transform.localPosition = new Vector3(0, 0, name == "Forward" ? -0.25f : 0.25f);
+		direction.StartPointContainer.transform.localRotation = Quaternion.Euler(0, name == "Forward" ? 0 : 180, 0);
 		return direction;
 	}
 }

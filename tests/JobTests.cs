@@ -111,7 +111,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void ABoughtCarStaysBoughtAfterARestart()
+	public void ABoughtCarStaysBoughtAfterARestartAndEachRaceMakesTheChosenCar()
 	{
 		using (Session s = new Session())
 		{
@@ -133,6 +133,21 @@ public class JobTests
 			s.Start();
 			s.Run("click UserInterface/Titlescreen/Garage", "click UserInterface/Garage/Menu/Right");
 			Assert.NotNull(Session.Find("UserInterface/Garage/Menu/Play"));
+
+			// Each race makes the chosen car anew at the start.
+			s.Run("click UserInterface/Garage/Menu/Play", "click UserInterface/Game/Tutorial/Close");
+			Assert.NotNull(Session.Find("GameContainer/PlayerCar/Skins/Skin1"));
+			Assert.Null(Session.Find("GameContainer/PlayerCar/Skins/Skin0"));
+			s.Run("click UserInterface/Game/Hud/Pause", "click UserInterface/Game/Pause/Garage", "click UserInterface/Garage/Menu/Left",
+				"click UserInterface/Garage/Menu/Play", "click UserInterface/Game/Tutorial/Close", "wait 1");
+			Assert.NotNull(Session.Find("GameContainer/PlayerCar/Skins/Skin0"));
+			Assert.Null(Session.Find("GameContainer/PlayerCar/Skins/Skin1"));
+			Vector3 start = Session.Find("GameContainer/Track0/Forward/Start").transform.position;
+			Assert.True((start - RacingGameKit.Race_Manager.Instance.PlayerCarObject.transform.position).magnitude > 10);
+			s.Run("click UserInterface/Game/Hud/Pause", "click UserInterface/Game/Pause/Restart");
+			Assert.True((start - RacingGameKit.Race_Manager.Instance.PlayerCarObject.transform.position).magnitude < 1);
+			Transform world = Session.Find("GameContainer").transform;
+			Assert.Single(Enumerable.Range(0, world.childCount), i => world.GetChild(i).name == "PlayerCar");
 		}
 	}
 

@@ -79,21 +79,39 @@ public static class AudioController
 
 namespace RacingGameKit
 {
-	// The racing engine: it drives the player's car from the controls that the scene hands it, and
-	// reports the player's finish (typed command "finish").
+	// The racing engine: it makes the player's car for each race, drives it from the controls that
+	// the scene hands it, and reports the player's finish (typed command "finish").
 	public class Race_Manager : MonoBehaviour
 	{
 		public static Race_Manager Instance;
-		public GameObject PlayerCarObject, racerContainer, Waypoints, SpawnPoints, StartPoint, FinishPoint;
+		public GameObject PlayerCarPrefab, PlayerCarObject, racerContainer, Waypoints, SpawnPoints, FinishPoint;
 		public Func<(float steering, bool throttle, bool brakes)> playerControls;
 		public event Action<int> OnPlayerFinished;
 		(float, bool, bool) lastControls;
 
+		GameObject startPoint;
+
 		void Awake() { Instance = this; }
+
+		// A race opens when the active direction hands over its start: the last race's car is removed
+		// and the player's car is made anew at the start, in the race world beside the racers.
+		public GameObject StartPoint
+		{
+			get => startPoint;
+			set
+			{
+				startPoint = value;
+				Destroy(PlayerCarObject);
+				PlayerCarObject = Instantiate(PlayerCarPrefab);
+				PlayerCarObject.transform.SetParent(racerContainer.transform.parent, false);
+				PlayerCarObject.transform.position = value.transform.position;
+				PlayerCarObject.transform.rotation = value.transform.rotation;
+			}
+		}
 
 		void Update()
 		{
-			if (playerControls == null || !PlayerCarObject.activeInHierarchy) return;
+			if (playerControls == null || PlayerCarObject == null || !PlayerCarObject.activeInHierarchy) return;
 			(float steering, bool throttle, bool brakes) c = playerControls();
 			if (!c.Equals(lastControls)) Console.WriteLine("Race: steering " + c.steering + ", throttle " + c.throttle + ", brakes " + c.brakes);
 			lastControls = c;
