@@ -115,7 +115,7 @@ public class JobTests
 	{
 		using (Session s = new Session())
 		{
-			s.Run("click UserInterface/Titlescreen/Store", "click UserInterface/Store/Buttons/DiamondButton0", "click UserInterface/Store/Buttons/DiamondButton0");
+			s.Run("click UserInterface/Titlescreen/Store", "click UserInterface/Store/Buttons/DiamondButton0", "wait 5", "click UserInterface/Store/Buttons/DiamondButton0");
 			Assert.Equal(50, Session.Saved.diamonds);
 			s.Run("click UserInterface/Store/Close", "click UserInterface/Titlescreen/Garage", "click UserInterface/Garage/Menu/Right");
 			Assert.Null(Session.Find("UserInterface/Garage/Menu/Play"));
@@ -152,17 +152,13 @@ public class JobTests
 	}
 
 	[Fact]
-	public void TheBackKeyClosesAnAdElseAsksBeforeClosingTheApp()
+	public void TheBackKeyAsksBeforeClosingTheApp()
 	{
 		using (Session s = new Session())
 		{
 			s.Run("key Escape", "answer NO");
 			Assert.Contains("Close App", s.Output());
 			Assert.DoesNotContain("Application.Quit", s.Output());
-
-			ChartboostCustomManager.Instance.showInterstitial();
-			s.Run("key Escape");
-			Assert.DoesNotContain("Close App", s.Output());
 
 			s.Run("key Escape", "answer YES");
 			Assert.Contains("Application.Quit", s.Output());
@@ -193,7 +189,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void AnInterstitialShowsAfterTheSetNumberOfContinuesAndPausesTheRace()
+	public void AnInterstitialShowsAfterTheSetNumberOfContinuesPausesTheRaceAndClosesByBackKeyOrTime()
 	{
 		using (Session s = new Session())
 		{
@@ -202,12 +198,26 @@ public class JobTests
 			s.Run(restart);
 			Assert.DoesNotContain("showing interstitial", s.Output());
 			s.Run(restart);
-			Assert.Contains("showing interstitial", s.Output());
-			s.Run("click UserInterface/Game/Tutorial/Close");
-			ChartboostCustomManager.Instance.showInterstitial();
-			PlayerLoop.Frame();
+			s.Run("show");
+			string shown = s.Output();
+			Assert.Contains("showing interstitial", shown);
+			Assert.Contains("Audio: Music volume 0", shown);
+			Assert.Contains("Time scale 0", shown);
+			Assert.Contains("On screen over the game: Chartboost interstitial", shown);
+
+			// The back key closes the ad, not the app, and the music comes back.
+			s.Run("key Escape");
+			shown = s.Output();
+			Assert.DoesNotContain("Close App", shown);
+			Assert.Contains("Audio: Music volume 1", shown);
+
+			// An ad left alone closes by itself, and the race goes on.
+			s.Run(restart);
+			s.Run(restart);
+			s.Run("click UserInterface/Game/Tutorial/Close", "wait 4");
 			Assert.Equal(0, Time.timeScale);
-			PlayerLoop.Frame();
+			s.Run("wait 1");
+			Assert.Contains("interstitial closed", s.Output());
 			Assert.Equal(1, Time.timeScale);
 
 			s.Output();

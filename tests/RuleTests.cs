@@ -192,6 +192,8 @@ public class RuleTests
 			Assert.Contains("### Show ChartboostCustomManager", s.Output());
 			PlayerLoop.Frame();
 			Assert.True(SoundManager.Instance.isPaused);
+			Assert.False(rewarded);
+			PlayerLoop.Frames(ChartboostSDK.Chartboost.AdSeconds);
 			Assert.True(rewarded);
 			PlayerLoop.Frame();
 			Assert.False(SoundManager.Instance.isPaused);

@@ -1,5 +1,6 @@
 // Stand-in for the Chartboost SDK (ads): not rebuilt. Once the SDK is started with an app id, ads
-// are cached; a cached ad can be shown, stays visible for a frame, then closes and fires its events.
+// are cached; a cached ad can be shown, stays on screen for AdSeconds of real (unscaled) time, as a
+// player watching it would, then closes and fires its events. The back key closes it sooner.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -54,8 +55,9 @@ namespace ChartboostSDK
 		internal static bool sdkStarted;
 		static bool autoCache, failureReported;
 		static readonly HashSet<string> cached = new HashSet<string>();
-		static string visible;
-		static int shownFrame;
+		public const float AdSeconds = 5;
+		internal static string visible;
+		static float shownTime;
 
 		void Awake() { instance = this; }
 
@@ -88,7 +90,7 @@ namespace ChartboostSDK
 			Console.WriteLine("Chartboost: showing " + ad);
 			cached.Remove(ad);
 			visible = ad;
-			shownFrame = Time.frameCount;
+			shownTime = Time.unscaledTime;
 			displayed?.Invoke(CBLocation.Default);
 		}
 
@@ -126,7 +128,7 @@ namespace ChartboostSDK
 
 		void LateUpdate()
 		{
-			if (visible != null && Time.frameCount > shownFrame) CloseImpression();
+			if (visible != null && Time.unscaledTime - shownTime >= AdSeconds) CloseImpression();
 		}
 
 		internal static void ResetStandIn()
