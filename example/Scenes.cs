@@ -58,10 +58,18 @@ public static class Scenes
 
 	static GameObject Navigate(string name, GameObject parent, ScreenName screen, GameObject firstPanel)
 	{
-		NavigateToScreen navigate = Make<NavigateToScreen>(name, parent);
+		NavigateToScreen navigate = Clickable<NavigateToScreen>(name, parent);
 		navigate.sceneName = screen;
 		navigate.firstPanel = firstPanel;
 		return navigate.gameObject;
+	}
+
+	// A button whose click sends the OnClick message to its own object.
+	static T Clickable<T>(string name, GameObject parent) where T : Component
+	{
+		T component = Make<T>(name, parent);
+		component.gameObject.AddComponent<Button>().onClick.AddListener(() => component.gameObject.SendMessage("OnClick"));
+		return component;
 	}
 
 	// A prefab: an asset that Instantiate copies, and that is not itself in the scene.
@@ -141,12 +149,16 @@ public static class Scenes
 
 		Navigate("Play", title, ScreenName.Titlescreen, ui.levelSelect);
 		Navigate("Garage", title, ScreenName.Garage, null);
-		Make<MoreGamesButtonPlatform>("MoreGames", title);
+		Clickable<MoreGamesButtonPlatform>("MoreGames", title);
 		Button("Store", title, () => UserInterface.Instance.goToPanel(UserInterface.Instance.storePanel));
 		Button("Like", title, () => PersistentLocalSingleton<SocialManager>.Instance.likePage());
 		Button("Share", title, () => PersistentLocalSingleton<SocialManager>.Instance.shareOnTwitter());
-		Make<UnityEngine.UI.Toggle>("Music", title).onValueChanged.AddListener(on => SoundManager.Instance.musicEnabled = on);
-		Make<UnityEngine.UI.Toggle>("Sound", title).onValueChanged.AddListener(on => SoundManager.Instance.soundEnabled = on);
+		UnityEngine.UI.Toggle music = Make<UnityEngine.UI.Toggle>("Music", title);
+		music.onValueChanged.AddListener(on => SoundManager.Instance.musicEnabled = on);
+		music.gameObject.AddComponent<SoundToggle>().music = true;
+		UnityEngine.UI.Toggle sound = Make<UnityEngine.UI.Toggle>("Sound", title);
+		sound.onValueChanged.AddListener(on => SoundManager.Instance.soundEnabled = on);
+		sound.gameObject.AddComponent<SoundToggle>();
 
 		Garage garage = garageScreen.AddComponent<Garage>();
 		garage.menuPanel = Make("Menu", garageScreen, false);

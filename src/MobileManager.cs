@@ -123,7 +123,7 @@ public class MobileManager : PersistentLocalSingleton<MobileManager> {
                 transitionsForRate = 0;
                 string title = "Like this game?";
                 string message = "Please rate to support future updates!";
-                string url = "market://details?id=";
+                string url = "market://details?id=" + CustomUnitySingletonPersistent<LocalDataManager>.Instance.bundleId;
                 showRatePopUp(title, message, url, null, delegate() {
                     CustomUnitySingletonPersistent<AnalyticsManager> .Instance.SendEventHit("RateThisApp", "RateThisApp", "Rated", 1);
                     DataManager.Instance.persistentObject.hasRatedApp = true;

@@ -65,6 +65,9 @@ public class JobTests
 			Assert.Equal(1, Time.timeScale);
 			Assert.Same(Session.Find("GameContainer/Track0/Forward/Waypoints"), RacingGameKit.Race_Manager.Instance.Waypoints);
 
+			s.Run("finish abc");
+			Assert.Contains("Unknown place abc", s.Output());
+			Assert.Null(Session.Find("UserInterface/Game/Win"));
 			s.Run("finish 1");
 			Assert.NotNull(Session.Find("UserInterface/Game/Win"));
 			Assert.Equal(GameHud.GameState.End, GameHud.Instance.currentState);
@@ -127,7 +130,7 @@ public class JobTests
 			// Too few diamonds for the next car opens the store.
 			s.Run("click UserInterface/Garage/Menu/Right", "click UserInterface/Garage/Menu/Buy");
 			Assert.NotNull(Session.Find("UserInterface/Store"));
-			s.Run("quit");
+			s.Run("pause");
 			Assert.True(File.Exists(Path.Combine(s.dataPath, "progress.json")));
 
 			s.Start();
@@ -237,6 +240,7 @@ public class JobTests
 				s.Run("click UserInterface/Titlescreen/Garage", "click UserInterface/Garage/Menu/Back");
 			Assert.Contains("Like this game?", s.Output());
 			s.Run("answer RATED");
+			Assert.Contains("Application.OpenURL: market://details?id=com.examplestudio.racinggame", s.Output());
 			Assert.True(Session.Saved.hasRatedApp);
 			for (int i = 0; i < 4; i++)
 				s.Run("click UserInterface/Titlescreen/Garage", "click UserInterface/Garage/Menu/Back");
@@ -254,6 +258,13 @@ public class JobTests
 			Assert.Contains("Audio: Music volume 0", s.Output());
 			s.Run("click UserInterface/Titlescreen/Sound");
 			Assert.Equal(0, Session.Saved.soundVolume);
+			s.Run("pause");
+
+			// After a restart the toggles show the saved state, so one click turns the music back on.
+			s.Start();
+			Assert.False(Session.Find("UserInterface/Titlescreen/Sound").GetComponent<UnityEngine.UI.Toggle>().isOn);
+			s.Run("click UserInterface/Titlescreen/Music");
+			Assert.Equal(1, Session.Saved.musicVolume);
 
 			s.Run("click UserInterface/Titlescreen/Like", "answer YES");
 			Assert.Contains("Application.OpenURL: fb://page/", s.Output());

@@ -253,9 +253,9 @@ public class RuleTests
 			using (Session s = new Session())
 			{
 				Assert.Contains("Cursor: PointerCursor", s.Output());
-				s.Run("point UserInterface/Titlescreen/Store");
-				Assert.Contains("Cursor: HoverCursor", s.Output());
 				s.Run("point UserInterface/Titlescreen/Play");
+				Assert.Contains("Cursor: HoverCursor", s.Output());
+				s.Run("point UserInterface/Titlescreen");
 				Assert.Contains("Cursor: PointerCursor", s.Output());
 			}
 		}
