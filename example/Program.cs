@@ -16,7 +16,7 @@ public static class Program
 		Application.LoadLevel(args.Length > 0 ? args[0] : "Preloader");
 		// The preloader plays before the first command is read.
 		PlayerLoop.Frames(1);
-		Console.WriteLine("Ready. Commands: wait SECONDS, click PATH, press PATH, release PATH, point PATH, key NAME, tilt X, answer RESULT, notify TEXT, finish PLACE, pause, resume, show, quit");
+		Console.WriteLine("Ready. Commands: " + PlayerLoop.Commands);
 		PlayerLoop.Run(Console.In);
 	}
 
