@@ -113,17 +113,21 @@ public class ChartboostCustomManager : AdProviderBase<ChartboostCustomManager>
 		};
 		Chartboost.didCompleteRewardedVideo += onFinishedLocal;
 
+		Action<CBLocation, CBImpressionError> onFailedLocal = null;
 		Action<CBLocation> onSkippedLocal = null;
 		onSkippedLocal = (CBLocation location) =>
 		{
 			Chartboost.didCloseRewardedVideo -= onSkippedLocal;
+			Chartboost.didCompleteRewardedVideo -= onFinishedLocal;
+			Chartboost.didFailToLoadRewardedVideo -= onFailedLocal;
 		};
 		Chartboost.didCloseRewardedVideo += onSkippedLocal;
 
-		Action<CBLocation, CBImpressionError> onFailedLocal = null;
 		onFailedLocal = (CBLocation location, CBImpressionError error) =>
 		{
 			Chartboost.didFailToLoadRewardedVideo -= onFailedLocal;
+			Chartboost.didCompleteRewardedVideo -= onFinishedLocal;
+			Chartboost.didCloseRewardedVideo -= onSkippedLocal;
 		};
 		Chartboost.didFailToLoadRewardedVideo += onFailedLocal;
 		Chartboost.showRewardedVideo(CBLocation.Default);

@@ -89,6 +89,15 @@ public class RuleTests
 				GoogleSpreadsheetUtils.getDataFromSpreadsheet(manager, 9, "Nope", "YOUR_SPREADSHEET_ID", "YOUR_SPREADSHEET_PASSWORD", r => status = r.status);
 				PlayerLoop.Frame();
 				Assert.StartsWith("Error: Nope: 404", status);
+
+				// A start that fetches its settings counts ads and lists products once they are in.
+				PlayerLoop.Reset();
+				Scenes.Register();
+				Application.LoadLevel("GameScene");
+				LocalDataManager.Instance.localDataStrings.Clear();
+				PlayerLoop.Frame();
+				Assert.Equal(2, GlobalAdManager.Instance.adIndexMax[1]);
+				Assert.Single(UltimateMobileSettings.Instance.InAppProducts);
 			}
 		}
 		finally
@@ -158,6 +167,11 @@ public class RuleTests
 			Assert.Equal(new Vector2(90, -100), (Vector2)blips[2]);
 			Assert.NotNull(Session.Find("GameContainer/MapCanvas/Minimap/Track0Map"));
 			Assert.Null(Session.Find("GameContainer/MapCanvas/Minimap/Track1Map"));
+
+			RacingGameKit.Race_Manager.Instance.PlayerCarObject = null;
+			PlayerLoop.Frame();
+			Assert.Contains("Player not initialised", s.Output());
+			Assert.Empty(PlayerLoop.errors);
 		}
 	}
 
@@ -198,7 +212,17 @@ public class RuleTests
 			PlayerLoop.Frame();
 			Assert.False(SoundManager.Instance.isPaused);
 
+			// A video closed early or not loaded gives no reward, then or with a later video.
+			int closed = 0, failed = 0, watched = 0;
+			ChartboostCustomManager.Instance.showVideo(() => closed++);
+			Assert.True(ChartboostCustomManager.Instance.onBackPressed());
+			Assert.False(ChartboostSDK.Chartboost.hasRewardedVideo(ChartboostSDK.CBLocation.Default));
+			ChartboostCustomManager.Instance.showVideo(() => failed++);
 			PlayerLoop.Frame();
+			ChartboostCustomManager.Instance.showVideo(() => watched++);
+			PlayerLoop.Frames(ChartboostSDK.Chartboost.AdSeconds + 1);
+			Assert.Equal(new[] { 0, 0, 1 }, new[] { closed, failed, watched });
+
 			GlobalAdManager.Instance.showVideoAds(() => { }, GlobalAdManager.VideoAdsPlacement.getCoin);
 			Assert.Contains("### Show UnityAdsManager", s.Output());
 		}

@@ -1,6 +1,7 @@
 // Stand-in for the Chartboost SDK (ads): not rebuilt. Once the SDK is started with an app id, ads
 // are cached; a cached ad can be shown, stays on screen for AdSeconds of real (unscaled) time, as a
-// player watching it would, then closes and fires its events. The back key closes it sooner.
+// player watching it would, then closes and fires its events. The back key closes it sooner, and a
+// video closed so is not complete.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -33,7 +34,7 @@ namespace ChartboostSDK
 		public static bool onBackPressed()
 		{
 			if (!Chartboost.isImpressionVisible()) return false;
-			Chartboost.CloseImpression();
+			Chartboost.CloseImpression(false);
 			return true;
 		}
 	}
@@ -94,14 +95,14 @@ namespace ChartboostSDK
 			displayed?.Invoke(CBLocation.Default);
 		}
 
-		internal static void CloseImpression()
+		internal static void CloseImpression(bool watched)
 		{
 			string ad = visible;
 			visible = null;
 			Console.WriteLine("Chartboost: " + ad + " closed");
 			if (ad == "video")
 			{
-				didCompleteRewardedVideo?.Invoke(CBLocation.Default, 1);
+				if (watched) didCompleteRewardedVideo?.Invoke(CBLocation.Default, 1);
 				didDismissRewardedVideo?.Invoke(CBLocation.Default);
 				didCloseRewardedVideo?.Invoke(CBLocation.Default);
 			}
@@ -128,7 +129,7 @@ namespace ChartboostSDK
 
 		void LateUpdate()
 		{
-			if (visible != null && Time.unscaledTime - shownTime >= AdSeconds) CloseImpression();
+			if (visible != null && Time.unscaledTime - shownTime >= AdSeconds) CloseImpression(true);
 		}
 
 		internal static void ResetStandIn()
