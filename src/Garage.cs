@@ -37,7 +37,7 @@ public class Garage : CustomUnitySingleton<Garage>
 		for (int i = 0; i < this.carsArray.Length; i++) {
 			// Only the selected car stays active.
 			this.carsArray[i].SetActive(i == this.carIndex);
-			this.camera.SetTarget(this.carsArray[i].transform);
+			if (i == this.carIndex) this.camera.SetTarget(this.carsArray[i].transform);
 		}
 		this.mUpdate();
 	}

@@ -40,9 +40,7 @@ public class NewMinimap : MonoBehaviour
 
         if (isInit)
         {
-            // Reading transform on a missing car object throws before this null check can be
-            // reached.
-            if ((Race_Manager.Instance.PlayerCarObject.transform) != null)
+            if (Race_Manager.Instance.PlayerCarObject != null)
             {
                 player = Race_Manager.Instance.PlayerCarObject.transform;
             }
@@ -57,7 +55,7 @@ public class NewMinimap : MonoBehaviour
 	{
         if (isInit)
         {
-            if ((Race_Manager.Instance.PlayerCarObject.transform) != null)
+            if (Race_Manager.Instance.PlayerCarObject != null)
             {
                 player = Race_Manager.Instance.PlayerCarObject.transform;
                 Vector2 pos = TransformPosition(player.position);
@@ -97,7 +95,7 @@ public class NewMinimap : MonoBehaviour
 		
             // The rotation basis is updated after the blips are placed, so blips use the previous
             // frame's heading.
-            if (!LockRotation)
+            if (!LockRotation && player != null)
             {
                 // Maps world X and Z into map axes so the player's heading points up on the map.
                 xRotation = new Vector2(player.right.x, -player.right.z);

@@ -120,7 +120,9 @@ public class JobTests
 		{
 			s.Run("click UserInterface/Titlescreen/Store", "click UserInterface/Store/Buttons/DiamondButton0", "wait 5", "click UserInterface/Store/Buttons/DiamondButton0");
 			Assert.Equal(50, Session.Saved.diamonds);
-			s.Run("click UserInterface/Store/Close", "click UserInterface/Titlescreen/Garage", "click UserInterface/Garage/Menu/Right");
+			s.Run("click UserInterface/Store/Close", "click UserInterface/Titlescreen/Garage");
+			Assert.True(Garage.Instance.camera.target.gameObject.activeSelf);
+			s.Run("click UserInterface/Garage/Menu/Right");
 			Assert.Null(Session.Find("UserInterface/Garage/Menu/Play"));
 			Assert.Equal("Buy for 50", Session.Find("UserInterface/Garage/Menu/Buy/Label").GetComponent<UnityEngine.UI.Text>().text);
 			s.Run("click UserInterface/Garage/Menu/Buy");
