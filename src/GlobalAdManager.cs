@@ -24,11 +24,13 @@ public class GlobalAdManager : CustomUnitySingletonPersistent<GlobalAdManager> {
 
     void Start()
     {
+		CustomUnitySingletonPersistent<LocalDataManager>.Instance.getLocalData(delegate {
 		adIndexMax = new int[] {	CustomUnitySingletonPersistent<LocalDataManager>.Instance.localData.showInterstitialAfterContinue,
 									CustomUnitySingletonPersistent<LocalDataManager>.Instance.localData.showInterstitialAfterRestart
 								};
 		adIndexNumber = new int [ adIndexMax.Length ];
 		Array.Clear ( adIndexNumber, 0, adIndexNumber.Length );
+		});
     }
 
 	public void showInterstitialAds( InterstitialAdsPlacement placement ){
@@ -37,7 +39,7 @@ public class GlobalAdManager : CustomUnitySingletonPersistent<GlobalAdManager> {
 
 	public void showInterstitialAds( int index ){
 
-		if (DataManager.Instance.persistentObject.isShowingAds) {
+		if (DataManager.Instance.persistentObject.isShowingAds && adIndexMax != null) {
 			print ("Show Ads Index: " + adIndexNumber [index] + "/" + adIndexMax [index]);
 			if ( ++adIndexNumber [index] >= adIndexMax [index]) {
 				adIndexNumber [index] = 0;

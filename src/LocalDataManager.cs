@@ -96,7 +96,7 @@ public class LocalDataManager : CustomUnitySingletonPersistent<LocalDataManager>
                     jsonString = "{\"container\":" + jsonString + "}";
                     GoogleSpreadsheetUtils.ContainerDataCollection containerDataCollection = new GoogleSpreadsheetUtils.ContainerDataCollection();
                     Newtonsoft.Json.JsonConvert.PopulateObject(jsonString, containerDataCollection);
-                    localData.storeSettings = new LocalDataObject.StoreSettings();
+                    LocalDataObject.StoreSettings storeSettings = new LocalDataObject.StoreSettings();
                     List<LocalDataObject.StoreSettings.GameCurrency> diamondPacks = new List<LocalDataObject.StoreSettings.GameCurrency>();
                     List<LocalDataObject.StoreSettings.GameCurrency> coinPacks = new List<LocalDataObject.StoreSettings.GameCurrency>();
                     foreach (GoogleSpreadsheetUtils.ContainerData item in containerDataCollection.container)
@@ -111,11 +111,12 @@ public class LocalDataManager : CustomUnitySingletonPersistent<LocalDataManager>
                         }
                         else
                         {
-                            Utils.SetField(localData.storeSettings, item.key, item.value1);
+                            Utils.SetField(storeSettings, item.key, item.value1);
                         }
                     }
-                    localData.storeSettings.diamondPacks = diamondPacks.ToArray();
-                    localData.storeSettings.coinPacks = coinPacks.ToArray();
+                    storeSettings.diamondPacks = diamondPacks.ToArray();
+                    storeSettings.coinPacks = coinPacks.ToArray();
+                    localData.storeSettings = storeSettings;
                 }
                 catch
                 {

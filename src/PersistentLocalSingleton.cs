@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// A kept singleton whose subclasses start in CustomAwake and CustomStart; a second copy destroys
-/// itself before CustomAwake.
+/// itself before CustomAwake. CustomStart waits for the settings to load.
 /// </summary>
 public class PersistentLocalSingleton<T> : CustomUnitySingletonPersistent<T> where T : Component
 {
@@ -15,7 +15,7 @@ public class PersistentLocalSingleton<T> : CustomUnitySingletonPersistent<T> whe
 
 	void Start()
 	{
-		CustomStart();
+		CustomUnitySingletonPersistent<LocalDataManager>.Instance.getLocalData(CustomStart);
 	}
 
 	protected virtual void CustomAwake(){}
