@@ -279,7 +279,7 @@ public static class Scenes
 			track.transform.localScale = new Vector3(100 + 20 * t, 1, 80);
 			levels.trackArray[t] = new LevelContainer.Track { TrackObject = track, directions = new[] { "Forward", "Reverse" }.Select(d => Direction(d, track)).ToArray() };
 		}
-		levels.LevelArray = Enumerable.Range(0, DataManager.globablTotalLevels).Select(i => new LevelContainer.Level
+		levels.LevelArray = Enumerable.Range(0, DataManager.globalTotalLevels).Select(i => new LevelContainer.Level
 		{
 			trackIndex = i % tracks,
 			direction = (LevelContainer.Direction)(i / tracks % 2),

@@ -28,9 +28,9 @@ public class CursorManager : CustomUnitySingletonPersistent<CursorManager>
 				List<RaycastResult> results = new List<RaycastResult>();
 				EventSystem.current.RaycastAll(new PointerEventData(EventSystem.current) { position = Input.mousePosition }, results);
 				Button button = results.Count > 0 ? Utils.FindInParents<Button>(results[0].gameObject) : null;
-				bool isClikable = button != null && (button.gameObject.GetComponent<Image>() == null || button.gameObject.GetComponent<Image>().sprite != null);
+				bool isClickable = button != null && (button.gameObject.GetComponent<Image>() == null || button.gameObject.GetComponent<Image>().sprite != null);
 
-				setCursor(results.Count > 0 && (isClikable || Utils.FindInParents<Scrollbar>(results[0].gameObject) != null || Utils.FindInParents<Toggle>(results[0].gameObject) != null), false);
+				setCursor(results.Count > 0 && (isClickable || Utils.FindInParents<Scrollbar>(results[0].gameObject) != null || Utils.FindInParents<Toggle>(results[0].gameObject) != null), false);
 			}
 			else
 				setCursor(false, false);

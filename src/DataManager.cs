@@ -5,7 +5,7 @@ public class DataManager : BaseDataManager
 {
     public const int      globalMaxPacks    = 4;
     public const int      levelsPerPack   = 4;
-    public const int      globablTotalLevels = 16;
+    public const int      globalTotalLevels = 16;
 
     public bool isFreeDrive;
 
