@@ -75,20 +75,20 @@ public class NewMinimap : MonoBehaviour
            
             // Opponent blips share indexes with opponent; both arrays come from the same child
             // count.
-            Vector2[] pos1 = new Vector2[opponent.Length];
+            Vector2[] opponentPositions = new Vector2[opponent.Length];
             for (int i = 0; i < opponent.Length; i++)
             {
                 if (opponent[i] != null)
                 {
-                    pos1[i] = TransformPosition(opponent[i].position);
+                    opponentPositions[i] = TransformPosition(opponent[i].position);
                     if (KeepInBounds)
-                        pos1[i] = MoveInside(pos1[i]);
+                        opponentPositions[i] = MoveInside(opponentPositions[i]);
                     if (!LockScale)
                         oppBlip[i].GetComponent<Blip>().MyRectTransform.localScale = new Vector3(zoomLvl, zoomLvl, 1);
                     if (!LockRotation)
                         oppBlip[i].GetComponent<Blip>().MyRectTransform.localEulerAngles = TransformRotation(opponent[i].eulerAngles);
 
-                    oppBlip[i].GetComponent<RectTransform>().localPosition = pos1[i];
+                    oppBlip[i].GetComponent<RectTransform>().localPosition = opponentPositions[i];
                 }
               
             }
@@ -208,12 +208,12 @@ public class NewMinimap : MonoBehaviour
             {
                 // Spawned blips are parented without keeping world position, so they use map-local
                 // layout.
-                oppBlip[i] = Instantiate(opponentBlip) as Transform;
+                oppBlip[i] = Instantiate(opponentBlip);
                 oppBlip[i].transform.SetParent(gameObject.transform, false);
             }
         }
 
-        playerBlip = Instantiate(mainBlip) as Transform;
+        playerBlip = Instantiate(mainBlip);
         playerBlip.transform.SetParent(gameObject.transform, false);
         // Setting this last keeps the updates from running before the blips exist.
         isInit = true;
