@@ -145,7 +145,7 @@ public static class GoogleSpreadsheetUtils
 	/// <summary>
 	/// Each row's key names an AdCode field of the object, and value1 and value2 are its values.
 	/// </summary>
-	public static void parseArrayDataToObject2(object target, string json)
+	public static void parseArrayDataToAdCodes(object target, string json)
 	{
 		foreach (ContainerData row in rows(json))
 		{
@@ -170,7 +170,7 @@ public static class GoogleSpreadsheetUtils
 	/// Each row is one item's prices: key is its name, value1 its price in coins and value2 in
 	/// diamonds.
 	/// </summary>
-	public static void parseArrayDataToList2(ref LocalDataObject.LocalItemsSettings.ItemPrices[] list, string json)
+	public static void parseArrayDataToItemPrices(ref LocalDataObject.LocalItemsSettings.ItemPrices[] list, string json)
 	{
 		List<LocalDataObject.LocalItemsSettings.ItemPrices> items = new List<LocalDataObject.LocalItemsSettings.ItemPrices>();
 		foreach (ContainerData row in rows(json))

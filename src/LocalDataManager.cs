@@ -84,7 +84,7 @@ public class LocalDataManager : CustomUnitySingletonPersistent<LocalDataManager>
         });
         GoogleSpreadsheetUtils.getDataFromSpreadsheet(this, i++, adCodesWorksheetName, customSpreadsheetId, customSpreadsheetPass, delegate (GoogleSpreadsheetUtils.GetDataResult result)
         {
-            GoogleSpreadsheetUtils.parseArrayDataToObject2(localData, result.responseString);
+            GoogleSpreadsheetUtils.parseArrayDataToAdCodes(localData, result.responseString);
         });
         GoogleSpreadsheetUtils.getDataFromSpreadsheet(this, i++, storeSettingsWorksheetName, customSpreadsheetId, customSpreadsheetPass, delegate (GoogleSpreadsheetUtils.GetDataResult result)
         {
@@ -130,7 +130,7 @@ public class LocalDataManager : CustomUnitySingletonPersistent<LocalDataManager>
         });
         GoogleSpreadsheetUtils.getDataFromSpreadsheet(this, i++, localPricesWorksheetName, customSpreadsheetId, customSpreadsheetPass, delegate (GoogleSpreadsheetUtils.GetDataResult result)
         {
-            GoogleSpreadsheetUtils.parseArrayDataToList2(ref localData.localItemsSettings.carSkinsPrices, result.responseString);
+            GoogleSpreadsheetUtils.parseArrayDataToItemPrices(ref localData.localItemsSettings.carSkinsPrices, result.responseString);
         });
         GoogleSpreadsheetUtils.getDataFromSpreadsheet(this, i++, crossPromotionWorksheetName, globalSpreadsheetId, globalSpreadsheetPass, delegate (GoogleSpreadsheetUtils.GetDataResult result)
         {

@@ -21,9 +21,9 @@ public class RuleTests
 			Assert.Equal("Game", data.appName);
 			Assert.Contains("no field nope", s.Output());
 
-			GoogleSpreadsheetUtils.parseArrayDataToObject2(data, "[{\"key\":\"unityAds\",\"value1\":\"a\",\"value2\":\"b\"}]");
+			GoogleSpreadsheetUtils.parseArrayDataToAdCodes(data, "[{\"key\":\"unityAds\",\"value1\":\"a\",\"value2\":\"b\"}]");
 			Assert.Equal("b", data.unityAds.value2);
-			GoogleSpreadsheetUtils.parseArrayDataToList2(ref data.localItemsSettings.carSkinsPrices, "[{\"key\":\"Car0\",\"value1\":\"5\",\"value2\":\"7\"}]");
+			GoogleSpreadsheetUtils.parseArrayDataToItemPrices(ref data.localItemsSettings.carSkinsPrices, "[{\"key\":\"Car0\",\"value1\":\"5\",\"value2\":\"7\"}]");
 			Assert.Equal(7, data.localItemsSettings.carSkinsPrices.Single().priceDiamonds);
 			GoogleSpreadsheetUtils.parseArrayDataToList(ref data.crossPromotion.thumbs, "[{\"name\":\"A\",\"link\":{\"googlePlay\":\"g\"}}]");
 			Assert.Equal("g", data.crossPromotion.thumbs[0].link.googlePlay);
